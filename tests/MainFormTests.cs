@@ -30,6 +30,14 @@ namespace FTPstats.Tests
             return find<DataGridView>(form, "linesGrid").Rows.Cast<DataGridViewRow>().Select(r => (string)r.Cells[name].Value).ToArray();
         }
 
+        private static FTPstats openSample()
+        {
+            FTPstats form = new FTPstats();
+            form.Show();
+            form.openLogs(new[] { sample("fz12.log") });
+            return form;
+        }
+
         [Fact]
         public void StartTakesSavedCultureAndPlaceAndSavesThePlaceOnClosing()
         {
@@ -49,10 +57,8 @@ namespace FTPstats.Tests
         [Fact]
         public void OpenShowsEveryLineAndAppendsTheNextLog()
         {
-            using (FTPstats form = new FTPstats())
+            using (FTPstats form = openSample())
             {
-                form.Show();
-                form.openLogs(new[] { sample("fz12.log") });
                 Assert.Equal(40, column(form, "Interpretation").Length);
                 Assert.Contains("uploaded \"report 2010.txt\" successfully", column(form, "Interpretation"));
                 Assert.Contains("error logging in (530)", column(form, "Interpretation"));
@@ -71,10 +77,8 @@ namespace FTPstats.Tests
         [Fact]
         public void UserAndDateFiltersShowOnlyMatchingLines()
         {
-            using (FTPstats form = new FTPstats())
+            using (FTPstats form = openSample())
             {
-                form.Show();
-                form.openLogs(new[] { sample("fz12.log") });
                 ComboBox userBox = find<ComboBox>(form, "userBox");
                 ComboBox dateBox = find<ComboBox>(form, "dateBox");
 
@@ -95,10 +99,8 @@ namespace FTPstats.Tests
         [Fact]
         public void StatisticsFollowTheShownLines()
         {
-            using (FTPstats form = new FTPstats())
+            using (FTPstats form = openSample())
             {
-                form.Show();
-                form.openLogs(new[] { sample("fz12.log") });
                 TextBox statsBox = find<TextBox>(form, "statsBox");
                 string alice = statsBox.Text.Substring(0, statsBox.Text.IndexOf("bob"));
                 Assert.Contains("uploads: 1, bad uploads: 0, restarts: 0", alice);
@@ -115,10 +117,8 @@ namespace FTPstats.Tests
         [Fact]
         public void ClearEmptiesLinesFiltersAndStatistics()
         {
-            using (FTPstats form = new FTPstats())
+            using (FTPstats form = openSample())
             {
-                form.Show();
-                form.openLogs(new[] { sample("fz12.log") });
                 click(form, "fileMenuItem", "clearMenuItem");
                 Assert.Empty(column(form, "User"));
                 Assert.Single(find<ComboBox>(form, "userBox").Items);
@@ -150,10 +150,8 @@ namespace FTPstats.Tests
         [Fact]
         public void OptionsOkChangesTheShownDatesAndCancelChangesNothing()
         {
-            using (FTPstats form = new FTPstats())
+            using (FTPstats form = openSample())
             {
-                form.Show();
-                form.openLogs(new[] { sample("fz12.log") });
 
                 answerOptions(form, "German (Germany)", "OKbutton");
                 Assert.Equal("01.05.2010 10:00:00", column(form, "When")[0]);
