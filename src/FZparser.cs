@@ -21,7 +21,7 @@ namespace FTPstats
 
         public LogObj Scan(string fileName)//  returns with fName, timeFormat, dateList, userList lists, and list of Line objects
         {
-            StreamReader sr = new StreamReader(fileName);
+            using StreamReader sr = new StreamReader(fileName);
             LogObj theLog = new LogObj();
             int lCnt = 0;
             //set 12h format flag
@@ -30,6 +30,7 @@ namespace FTPstats
             char[] spc = { ' ' };
             char[] qut = { '"' };
             Boolean multiLineReplyDetected = false;
+            string multiLineConnID = null;//the connection whose multi-line reply is open
             Boolean isYY = true;
             StringBuilder sb = new StringBuilder();
 
@@ -190,7 +191,7 @@ namespace FTPstats
                         {//it's a server result code
                             ln.m_clCommand = null;
                         }
-                        else if (multiLineReplyDetected)//this means we're in a multi-line reply
+                        else if (multiLineReplyDetected && ln.m_connectionID == multiLineConnID)//this means we're in a multi-line reply
                         {
                             ln.m_srvReturnCode = 211;//we'll this code to mean a multiple line FTP reply.
                         }
@@ -206,6 +207,7 @@ namespace FTPstats
                         else if ((bits[7 + amPm] == "") || ((bits[7 + amPm] == "211-Features:")))//recent versions of the server detect an empty reply
                         {
                             multiLineReplyDetected = true;
+                            multiLineConnID = ln.m_connectionID;
                             ln.m_srvReturnCode = 211;
                             ln.m_clCommand = null;
                         }
@@ -213,8 +215,8 @@ namespace FTPstats
                         {
                             ln.m_clCommand = bits[7 + amPm];
                         }
-                        //check for multi-line reply terminator
-                        if (bits[7 + amPm] == "211" && bits[8 + amPm] == "End")
+                        //check for multi-line reply terminator: a reply code on its connection, such as 211 End or 214 Help OK
+                        if (ln.m_connectionID == multiLineConnID && Int32.TryParse(bits[7 + amPm], out _))
                         {
                             multiLineReplyDetected = false;
                         }

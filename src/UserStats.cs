@@ -59,9 +59,8 @@ namespace FTPstats
 				}
 			}
 
-			// A user's first record can only count connection, logon or badLogon; any other stat
-			// still creates the user but leaves all counters at zero. Example: a first "upload"
-			// for a new name yields uploads = 0, and only the second "upload" raises it to 1.
+			// A new user is created with this stat counted; any stat other than connection, logon
+			// or badLogon adds the user first and is then counted as for a known user.
 			if ( index == -1 )
 			{
 				Stats newStat = new Stats();
@@ -71,6 +70,7 @@ namespace FTPstats
 					case "connection": newStat.connections++; break;
 					case "logon": newStat.logons++; break;
 					case "badLogon": newStat.badLogons++; break;
+					default: Users.Add( newStat ); Add( username, stat ); return;
 				}
 				Users.Add( newStat );
 			}

@@ -33,12 +33,12 @@ namespace FTPstats
 
             if (File.Exists(Environment.CurrentDirectory.ToString() + "\\ftpsOptions.txt"))
             {
-                StreamReader sRd = new StreamReader(Environment.CurrentDirectory.ToString() + "\\ftpsOptions.txt");
+                using StreamReader sRd = new StreamReader(Environment.CurrentDirectory.ToString() + "\\ftpsOptions.txt");
                 while (sRd.EndOfStream == false)
                 {
                     // Header lines start with '#', so bits[0] is empty and they fall to default;
-                    // unknown keys are skipped the same way. A value is cut at its first '#'.
-                    bits = sRd.ReadLine().Split('#');
+                    // unknown keys are skipped the same way. A value keeps any '#' after the first.
+                    bits = sRd.ReadLine().Split(new char[] { '#' }, 2);
                     switch (bits[0])
                     {
                         case "VER":

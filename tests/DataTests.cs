@@ -55,7 +55,7 @@ namespace FTPstats.Tests
         }
 
         [Fact]
-        public void NewUserCountsOnlyALoginStatAndListsTakeANameOnce()
+        public void NewUserCountsItsFirstStatAndListsTakeANameOnce()
         {
             UserStats theStats = new UserStats();
             theStats.Add("bob", "upload");
@@ -65,7 +65,7 @@ namespace FTPstats.Tests
             theStats.AddToList("bob", "a.txt", 0);
             theStats.AddToList("dave", "b.txt", 1);
 
-            Assert.Equal(1, theStats.Users[0].uploads);
+            Assert.Equal(2, theStats.Users[0].uploads);
             Assert.Equal(1, theStats.Users[1].badLogons);
             Assert.Equal(new[] { "a.txt" }, theStats.Users[0].uploadedFiles);
             Assert.Equal(new[] { "b.txt" }, theStats.Users[2].downloadedFiles);

@@ -74,6 +74,24 @@ namespace FTPstats.Tests
         }
 
         [Fact]
+        public void AMultiLineReplyTakesOnlyItsConnectionUntilItsReplyCode()
+        {
+            write("help.log",
+                "(000004) 5/4/2010 10:00:02 AM - erin (10.0.0.4)> 214-The following commands are recognized:\n" +
+                "(000004) 5/4/2010 10:00:02 AM - erin (10.0.0.4)>    USER   PASS   CWD\n" +
+                "(000005) 5/4/2010 10:00:02 AM - fred (10.0.0.5)> DELE x.txt\n" +
+                "(000004) 5/4/2010 10:00:02 AM - erin (10.0.0.4)> 214 Have a nice day.\n" +
+                "(000005) 5/4/2010 10:00:02 AM - fred (10.0.0.5)> 250 File deleted successfully\n" +
+                "(000004) 5/4/2010 10:00:03 AM - erin (10.0.0.4)> CWD /y\n" +
+                "(000004) 5/4/2010 10:00:03 AM - erin (10.0.0.4)> 250 CWD successful. \"/y\" is current directory.\n");
+            LogObj log = scan(m_dir + "/help.log");
+
+            Assert.Equal("211", log.Lines[1].srvCode);
+            Assert.Equal("deleted \"x.txt\"", log.Lines[2].Interpretation);
+            Assert.Equal("changed directory to \"/y\"", log.Lines[5].Interpretation);
+        }
+
+        [Fact]
         public void UnreadableDatesAndMissingRepliesAreNoted()
         {
             write("odd.log",
