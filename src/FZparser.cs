@@ -31,7 +31,7 @@ namespace FTPstats
             char[] qut = { '"' };
             Boolean multiLineReplyDetected = false;
             string multiLineConnID = null;//the connection whose multi-line reply is open
-            Boolean isYY = true;
+            Boolean cultureMatched = true;
             StringBuilder sb = new StringBuilder();
 
             // This stops at the first detail line that shows either marker. If neither appears
@@ -96,17 +96,17 @@ namespace FTPstats
                     {
                         // TryParse sets m_when to DateTime.MinValue on each failure, so a line no
                         // culture can parse keeps year 1, which the date list below skips.
-                        isYY = false;
+                        cultureMatched = false;
                         //handle culture parse error
                         if (DateTime.TryParse(whenStr, new CultureInfo("en-US"), DateTimeStyles.None, out ln.m_when))
                         {//log file was completely parsed, now save culture change
                             theOptions.parseCulture = new CultureInfo("en-US");
-                            isYY = true;
+                            cultureMatched = true;
                         }
                         else if (DateTime.TryParse(whenStr, Application.CurrentCulture, DateTimeStyles.None, out ln.m_when))
                         {//the calling machine's culture is a match
                             theOptions.parseCulture = Application.CurrentCulture;
-                            isYY = true;
+                            cultureMatched = true;
                         }
                         else
                         {//iterate through available cultures and try to set a match
@@ -115,7 +115,7 @@ namespace FTPstats
                                 if (DateTime.TryParse(whenStr, ci, DateTimeStyles.None, out ln.m_when))
                                 {
                                     theOptions.parseCulture = ci;
-                                    isYY = true;
+                                    cultureMatched = true;
                                     break;
                                 }
                             }
@@ -124,7 +124,7 @@ namespace FTPstats
                         // Each failed parse appends an entry to ftpsErrors.log in the working
                         // directory. Once a culture matches, later lines normally parse and add
                         // nothing more.
-                        if (isYY)
+                        if (cultureMatched)
                         {
                             StreamWriter w = new StreamWriter(Environment.CurrentDirectory.ToString() + "\\ftpsErrors.log", true);
                             w.WriteLine(DateTime.Now.ToString());
