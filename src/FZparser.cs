@@ -126,7 +126,7 @@ namespace FTPstats
                         // nothing more.
                         if (cultureMatched)
                         {
-                            StreamWriter w = new StreamWriter(Environment.CurrentDirectory.ToString() + "\\ftpsErrors.log", true);
+                            StreamWriter w = new StreamWriter(Environment.CurrentDirectory + "\\ftpsErrors.log", true);
                             w.WriteLine(DateTime.Now.ToString());
                             w.WriteLine(excep.Message);
                             w.WriteLine("PCLT changed to " + theOptions.parseCulture.EnglishName);
@@ -136,7 +136,7 @@ namespace FTPstats
                         else
                         {
                             //exception processing
-                            StreamWriter w = new StreamWriter(Environment.CurrentDirectory.ToString() + "\\ftpsErrors.log", true);
+                            StreamWriter w = new StreamWriter(Environment.CurrentDirectory + "\\ftpsErrors.log", true);
                             w.WriteLine(DateTime.Now.ToString());
                             w.WriteLine(excep.Message);
                             w.WriteLine("PCLT could not be set properly.");
@@ -247,7 +247,7 @@ namespace FTPstats
                         // shared across lines, so it must be cleared after each use.
                         if (ln.m_clCommand == "CWD" || ln.m_clCommand == "MKD")
                         {
-                            sb.Append(bits[(8 + amPm)]);
+                            sb.Append(bits[8 + amPm]);
                             for (int i = 9 + amPm; i < bits.Length; i++)
                             {
                                 sb.Append(' ');
@@ -258,7 +258,7 @@ namespace FTPstats
                         }
                         else if (ln.m_clCommand == "RETR" || ln.m_clCommand == "STOR" || ln.m_clCommand == "DELE")
                         {
-                            sb.Append(bits[(8 + amPm)]);
+                            sb.Append(bits[8 + amPm]);
                             for (int i = 9 + amPm; i < bits.Length; i++)
                             {
                                 sb.Append(' ');

@@ -26,7 +26,7 @@ namespace FTPstats
 			{
 				// Appends to ftpsErrors.log in the current working directory, so the log's
 				// location depends on where the program was started.
-				StreamWriter sw = new StreamWriter( Environment.CurrentDirectory.ToString() + "\\ftpsErrors.log", true );
+				StreamWriter sw = new StreamWriter( Environment.CurrentDirectory + "\\ftpsErrors.log", true );
 				sw.WriteLine( DateTime.Now );
 				sw.WriteLine( exc.Message );
 				// Inner exception fields are written as empty text when there is none, keeping

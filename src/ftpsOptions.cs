@@ -31,9 +31,9 @@ namespace FTPstats
             String[] bits = new String[2];
             String ver = "0";
 
-            if (File.Exists(Environment.CurrentDirectory.ToString() + "\\ftpsOptions.txt"))
+            if (File.Exists(Environment.CurrentDirectory + "\\ftpsOptions.txt"))
             {
-                using StreamReader sRd = new StreamReader(Environment.CurrentDirectory.ToString() + "\\ftpsOptions.txt");
+                using StreamReader sRd = new StreamReader(Environment.CurrentDirectory + "\\ftpsOptions.txt");
                 while (sRd.EndOfStream == false)
                 {
                     // Header lines start with '#', so bits[0] is empty and they fall to default;
@@ -92,7 +92,7 @@ namespace FTPstats
         {
             // Passing false means overwrite, so the whole file is rewritten from the current
             // values each time.
-            StreamWriter sWr = new StreamWriter(Environment.CurrentDirectory.ToString() + "\\ftpsOptions.txt", false);
+            StreamWriter sWr = new StreamWriter(Environment.CurrentDirectory + "\\ftpsOptions.txt", false);
             sWr.WriteLine("# Use care if modifying this file manually;");
             sWr.WriteLine("# unrecognized data is not currently handled programmatically.");
             sWr.WriteLine("# If manual changes cause errors, delete this file and let FTPstats regenerate it.");
