@@ -132,13 +132,11 @@ namespace FTPstats
         /// </summary>
         private void OKbutton_Click(object sender, EventArgs e)
         {
-            CultureInfo selectedCulture;
             foreach (CultureInfo ci in CultureInfo.GetCultures(CultureTypes.SpecificCultures))
             {
                 if (ci.EnglishName == (culturesBox.SelectedItem as string))
                 {
-                    selectedCulture = new CultureInfo(ci.Name);
-                    theOptions.displayCulture = selectedCulture;
+                    theOptions.displayCulture = new CultureInfo(ci.Name);
                     break;
                 }
             }

@@ -28,7 +28,7 @@ namespace FTPstats
         //read the options file to ftpsOptions class
         public void readOptions()
         {
-            String[] bits = new String[2];
+            String[] bits;
             String ver = "0";
 
             if (File.Exists(Environment.CurrentDirectory + "\\ftpsOptions.txt"))
