@@ -11,7 +11,7 @@ using Xunit;
 namespace FTPstats.Tests
 {
     /// <summary>
-    /// The jobs, through the main form as the program builds it.
+    /// What a user does, through the main form as the program builds it.
     /// </summary>
     public class MainFormTests : WorkFolder
     {
